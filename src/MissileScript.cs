@@ -1,0 +1,83 @@
+using UnityEngine;
+
+public class MissileScript : MonoBehaviour
+{
+
+	// Variables
+
+	public GameObject GameManager;
+	public GameObject LastParticleSystem, MessileParticle;
+	public Vector2 MissileTarget;
+	public Vector3 StartPosition;
+	public GameObject FireExplosionParticle, AcceleratingParticle, ExplosionParticle;
+	public bool IsPlayerMissile;
+
+
+
+	// Use this for initialization
+	void Start()
+	{
+		GameManager = GameObject.Find("GameManager");
+	}
+
+	// Update is called once per frame
+	void Update()
+	{
+		// Skips spawning and range checks while the game is paused or near it, so no trail or
+		// payout happens at a zero time scale.
+		if (Time.deltaTime > 0.001f)
+		{
+			LastParticleSystem = Instantiate(MessileParticle, new Vector3(this.transform.position.x, this.transform.position.y, 0), Quaternion.identity);
+			GameManager.GetComponent<GameManagerScript>().Particles.Add(LastParticleSystem);
+
+			// Counts the missile as dodged once it has travelled 2 units past its target distance
+			// from where it started.
+			if (Vector2.Distance(this.transform.position, StartPosition) > Vector2.Distance(MissileTarget, StartPosition) + 2)
+			{
+
+				LastParticleSystem = Instantiate(FireExplosionParticle, this.transform.position, Quaternion.identity);
+				GameManager.GetComponent<GameManagerScript>().Particles.Add(LastParticleSystem);
+				// Removes this missile from the manager list before destroying it; it must be in
+				// that list, since IndexOf returns -1 otherwise and RemoveAt throws.
+				GameManager.GetComponent<GameManagerScript>().Missiles.RemoveAt(GameManager.GetComponent<GameManagerScript>().Missiles.IndexOf(this.gameObject));
+				GameManager.GetComponent<GameManagerScript>().AttackEsquived++;
+				GameManager.GetComponent<GameManagerScript>().EnemyMissilesNumber--;
+				// The reward scales with level: level 3 pays 300.
+				GameManager.GetComponent<GameManagerScript>().AddMoney(100 * GameManager.GetComponent<GameManagerScript>().Level);
+				Destroy(this.gameObject);
+
+			}
+		}
+	}
+
+
+	/// <summary>
+	/// Each branch hands the outcome to the game manager, which decides on destruction; only
+	/// particles are destroyed here.
+	/// </summary>
+	void OnCollisionEnter2D(Collision2D collider2D)
+	{
+		if (collider2D.gameObject.tag == "Projectile")
+		{
+
+			GameManager.GetComponent<GameManagerScript>().CollisionBetweenMissilesHappend(this.gameObject , collider2D.gameObject);
+		}
+		else if (collider2D.gameObject.tag == "Player")
+		{
+
+			GameManager.GetComponent<GameManagerScript>().CollisionBetweenMissileAndPlayerHappend(this.gameObject);
+
+		}
+		else if (collider2D.gameObject.tag == "EnemySubMarine")
+		{
+			GameManager.GetComponent<GameManagerScript>().CollisionBetweenMissileAndEnemySubMarineHappend(this.gameObject, collider2D.gameObject);
+		}
+        else if(collider2D.gameObject.tag == "Particle")
+        {
+        	Destroy(collider2D.gameObject);
+        }
+
+
+	}
+
+}
