@@ -122,7 +122,7 @@ public class GameManagerScript : MonoBehaviour {
 			// The destroy-all mode runs at a fixed difficulty of level 3 for the whole round.
 			SetLevel (3);
 			EnemySubMarinesInstantiation ();
-			BestScoreText.text = "" + AttackEsquived;
+			BestScoreText.text = "Best score: " + PlayerPrefs.GetInt("BestScoreSecondMission")+".";
 
 
 

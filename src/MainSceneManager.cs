@@ -30,7 +30,6 @@ public class MainSceneManager : MonoBehaviour
 
 	public void LoadLevel1()
 	{
-				PlayerPrefs.SetInt("GameMode", 3);
 				Application.LoadLevel("Level1");
 	}
 	/// <summary>
