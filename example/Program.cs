@@ -52,7 +52,7 @@ public static class Program {
             Input.keysDown = new KeyCode[0];
             break;
         case "click":
-            Button button = SceneManager.Objects.Select(o => o.GetComponent<Button>()).FirstOrDefault(b => b != null && b.name == words[1] && CanvasOf(b)?.enabled == true);
+            Button button = FindButton(words[1]);
             if (button == null) {
                 Console.WriteLine($"no button {words[1]} on an enabled canvas");
             } else {
@@ -79,6 +79,10 @@ public static class Program {
             }
         }
     }
+
+    /// <summary>The button of that name on an enabled canvas, or null.</summary>
+    public static Button FindButton(string name) =>
+        SceneManager.Objects.Select(o => o.GetComponent<Button>()).FirstOrDefault(b => b != null && b.name == name && CanvasOf(b)?.enabled == true);
 
     static Canvas CanvasOf(Component component) {
         Transform t = component.transform;

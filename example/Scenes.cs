@@ -74,8 +74,10 @@ public static class Scenes {
         Canvas mainCanvas = MakeCanvas("MainCanvas", true);
         GameObject leftRightControler = MakeSprite("LeftRightControler"), shootControler = MakeSprite("ShootControler");
         GameObject playerObject = MakeSprite("Player", "Player");
-        playerObject.AddComponent<CircleCollider2D>().radius = 0.5f;
-        playerObject.AddComponent<LineRenderer>();
+        // Enemies aim 1.5 beside the player, which never moves: at a radius of 0.5 no missile could reach it.
+        // At 0.6 a few do, and the launch point at (0.7, 0) stays outside.
+        playerObject.AddComponent<CircleCollider2D>().radius = 0.6f;
+        LineRenderer aimingLine = playerObject.AddComponent<LineRenderer>();
         var player = playerObject.AddComponent<PlayerScript>();
         MakeChild(playerObject, "ParticlesStart", -0.6f, 0);
         player.MissilesNumberPosition = MakeChild(playerObject, "MissilesNumberPosition", 0, 0.7f);
@@ -94,6 +96,7 @@ public static class Scenes {
         player.PlayerHealth = MakeImage(mainCanvas, "PlayerHealth", player.ThreeC);
         player.RedLazer = new Material("RedLazer");
         player.GreenLazer = new Material("GreenLazer");
+        aimingLine.material = player.RedLazer;
         player.StartMouvingParticle = MakeParticle("StartMouvingParticle", 1);
         player.AcceleratingParticle = MakeParticle("AcceleratingParticle", 1);
 

@@ -99,13 +99,7 @@ namespace UnityEngine.SceneManagement {
             Time.frameCount++;
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
-            List<MonoBehaviour> toStart;
-            while ((toStart = Behaviours().Where(b => !b.started && b.enabled).ToList()).Count > 0) {
-                foreach (MonoBehaviour behaviour in toStart) {
-                    behaviour.started = true;
-                    Send(behaviour, "Start");
-                }
-            }
+            StartBehaviours();
             touching = Physics2D.Step(Components<Rigidbody2D>(), Components<CircleCollider2D>().Where(c => c.enabled).ToList(), touching);
             foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.started && b.enabled).ToList()) {
                 Send(behaviour, "Update");
@@ -133,6 +127,19 @@ namespace UnityEngine.SceneManagement {
                 touching.Clear();
                 loadedIndex = index;
                 scenes[index].build();
+                StartBehaviours();
+            }
+        }
+
+        /// <summary>Calls Start on the enabled behaviours not yet started, and on those that their Starts make.
+        /// A new scene's are called as it loads, so no input reaches it before they are.</summary>
+        static void StartBehaviours() {
+            List<MonoBehaviour> toStart;
+            while ((toStart = Behaviours().Where(b => !b.started && b.enabled).ToList()).Count > 0) {
+                foreach (MonoBehaviour behaviour in toStart) {
+                    behaviour.started = true;
+                    Send(behaviour, "Start");
+                }
             }
         }
 
