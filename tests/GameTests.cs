@@ -245,7 +245,7 @@ public class GameTests {
         Assert.Equal("RedLazer", Player.GetComponent<LineRenderer>().material.name);
     }
 
-    static void SinkEnemyInFront(GameManagerScript manager, GameObject enemy) {
+    static void SinkEnemyInFront(GameObject enemy) {
         Fire();
         for (int i = 0; i < 120 && InScene(enemy); i++) {
             Frames(1);
@@ -258,7 +258,7 @@ public class GameTests {
         GameObject enemy = ClearEdges(manager);
         Text label = enemy.GetComponent<EnemySubMarineScript>().MissilesNumberText;
         int money = manager.Money;
-        SinkEnemyInFront(manager, enemy);
+        SinkEnemyInFront(enemy);
         Assert.False(InScene(enemy));
         Assert.Null(label.gameObject.GetComponent<Text>());
         Assert.Equal(29, manager.EnemySubMarines.Count);
@@ -268,7 +268,7 @@ public class GameTests {
         Assert.Equal("1 ennemis éliminés.", manager.ScoreText.text);
 
         manager = Level1(3);
-        SinkEnemyInFront(manager, ClearEdges(manager));
+        SinkEnemyInFront(ClearEdges(manager));
         Assert.Equal(30, manager.EnemySubMarines.Count);
 
         manager = Level1(2);
@@ -276,7 +276,7 @@ public class GameTests {
         foreach (GameObject other in manager.EnemySubMarines.Skip(1).ToList()) {
             manager.DestroyEnemy(other);
         }
-        SinkEnemyInFront(manager, enemy);
+        SinkEnemyInFront(enemy);
         Assert.True(manager.IsGameOver);
         Assert.True(manager.GameOverCanvas.enabled);
     }
