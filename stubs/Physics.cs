@@ -34,7 +34,7 @@ namespace UnityEngine {
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) {
             Vector2 d = direction.normalized;
             var nearest = new RaycastHit2D { distance = distance };
-            foreach (CircleCollider2D collider in SceneManager.Objects.SelectMany(o => o.components.OfType<CircleCollider2D>()).Where(c => c.enabled)) {
+            foreach (CircleCollider2D collider in SceneManager.Components<CircleCollider2D>().Where(c => c.enabled)) {
                 Vector2 m = origin - (Vector2)collider.transform.position;
                 float b = Vector2.Dot(m, d), c = Vector2.Dot(m, m) - collider.radius * collider.radius;
                 float discriminant = b * b - c;

@@ -90,9 +90,9 @@ namespace UnityEngine.SceneManagement {
         public static void LoadScene(int index) => sceneToLoad = index;
 
         /// <summary>Takes the object and its children out of the scene, to serve as a prefab.</summary>
-        public static void MakePrefab(GameObject prefab) {
-            objects.RemoveAll(prefab.SelfAndDescendants().ToList().Contains);
-        }
+        public static void MakePrefab(GameObject prefab) => TakeOutOfScene(prefab);
+
+        static void TakeOutOfScene(GameObject gameObject) => objects.RemoveAll(gameObject.SelfAndDescendants().ToList().Contains);
 
         /// <summary>One frame of seconds real time: Start, physics, Update, due Invokes, Destroys, then a scene load.</summary>
         public static void Frame(float seconds) {
@@ -112,7 +112,7 @@ namespace UnityEngine.SceneManagement {
             }
             foreach (Object obj in destroyed.ToList()) {
                 if (obj is GameObject gameObject) {
-                    objects.RemoveAll(gameObject.SelfAndDescendants().ToList().Contains);
+                    TakeOutOfScene(gameObject);
                     gameObject.transform.parent?.children.Remove(gameObject.transform);
                 } else if (obj is Component component) {
                     component.gameObject.components.Remove(component);
@@ -143,7 +143,7 @@ namespace UnityEngine.SceneManagement {
             }
         }
 
-        static IEnumerable<T> Components<T>() where T : Component => objects.SelectMany(o => o.components.OfType<T>());
+        internal static IEnumerable<T> Components<T>() where T : Component => objects.SelectMany(o => o.components.OfType<T>());
         static IEnumerable<MonoBehaviour> Behaviours() => Components<MonoBehaviour>();
 
         internal static void SendToScripts(GameObject target, string method, object arg) {
