@@ -468,6 +468,10 @@ public class GameManagerScript : MonoBehaviour {
 	/// </summary>
 	public void Attack()
 	{
+		// Nothing is fired or counted while the game is paused: the threshold below is 0 then.
+		if (IsGamePaused) {
+			return;
+		}
 		// TimeFromLastAttack counts frames. The threshold is deltaTime×TimeToAttack, for example
 		// 0.0167×6000 ≈ 100 frames, so the interval depends on frame rate.
 		if (Missiles.Count < MaxMissilesNumber && this.TimeFromLastAttack > Time.deltaTime * TimeToAttack && AttackEsquived < 300) {
@@ -688,7 +692,7 @@ public class GameManagerScript : MonoBehaviour {
 	/// </summary>
 	public void CollisionBetweenMissileAndEnemySubMarineHappend(GameObject missile, GameObject enemySubMarine)
 	{
-		if (PlayerMissiles.IndexOf (missile) != -1) {
+		if (PlayerMissiles.IndexOf (missile) != -1 && EnemySubMarines.IndexOf (enemySubMarine) != -1) {
 			PlayerMissiles.RemoveAt (PlayerMissiles.IndexOf (missile));
 			EnemySubMarines.RemoveAt (EnemySubMarines.IndexOf (enemySubMarine));
 			EnemyMissilesNumber -= enemySubMarine.GetComponent<EnemySubMarineScript> ().MissilesNumber;
@@ -755,6 +759,9 @@ public class GameManagerScript : MonoBehaviour {
 	/// </summary>
 	public void RenfortAttack()
 	{
+		if (IsGamePaused) {
+			return;
+		}
 		if (this.TimeFromRenfortLastAttack > Time.deltaTime * TimeToAttack) {
 			int i = UnityEngine.Random.Range (0, EnemySubMarines.Count);
 			if (i < EnemySubMarines.Count) {
@@ -800,7 +807,7 @@ public class GameManagerScript : MonoBehaviour {
 				GameOverScoreText.text = "Vous l'avez fait ! Respect !";
 				GameOverRemarqueText.text = "";
 				GameOverBestScoreText.text = "Meilleur score : " + PlayerPrefs.GetInt("BestScoreSecondMission")+".";
-			} else if (EnemyDestroied > 20 && EnemyDestroied < 30) {
+			} else if (EnemyDestroied >= 20 && EnemyDestroied < 30) {
 
 				GameOverScoreText.text = EnemyDestroied.ToString ("0") + " ennemis éliminés.";
 				GameOverRemarqueText.text = "Vous l'avez presque fait !";
@@ -896,6 +903,7 @@ public class GameManagerScript : MonoBehaviour {
 	public void TopMenu()
 	{
 		if (Advertisement.IsReady ("video") && showedVideos == 0) {
+			Advertisement.Show ("video");
 			Time.timeScale = 1f;
 			Application.LoadLevel ("MainScene");
 			PlayerPrefs.Save ();

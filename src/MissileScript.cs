@@ -37,13 +37,20 @@ public class MissileScript : MonoBehaviour
 
 				LastParticleSystem = Instantiate(FireExplosionParticle, this.transform.position, Quaternion.identity);
 				GameManager.GetComponent<GameManagerScript>().Particles.Add(LastParticleSystem);
-				// Removes this missile from the manager list before destroying it; it must be in
-				// that list, since IndexOf returns -1 otherwise and RemoveAt throws.
-				GameManager.GetComponent<GameManagerScript>().Missiles.RemoveAt(GameManager.GetComponent<GameManagerScript>().Missiles.IndexOf(this.gameObject));
-				GameManager.GetComponent<GameManagerScript>().AttackEsquived++;
-				GameManager.GetComponent<GameManagerScript>().EnemyMissilesNumber--;
-				// The reward scales with level: level 3 pays 300.
-				GameManager.GetComponent<GameManagerScript>().AddMoney(100 * GameManager.GetComponent<GameManagerScript>().Level);
+				// Removes this missile from its manager list before destroying it. Only an enemy
+				// missile counts as dodged.
+				if (IsPlayerMissile)
+				{
+					GameManager.GetComponent<GameManagerScript>().PlayerMissiles.Remove(this.gameObject);
+				}
+				else
+				{
+					GameManager.GetComponent<GameManagerScript>().Missiles.RemoveAt(GameManager.GetComponent<GameManagerScript>().Missiles.IndexOf(this.gameObject));
+					GameManager.GetComponent<GameManagerScript>().AttackEsquived++;
+					GameManager.GetComponent<GameManagerScript>().EnemyMissilesNumber--;
+					// The reward scales with level: level 3 pays 300.
+					GameManager.GetComponent<GameManagerScript>().AddMoney(100 * GameManager.GetComponent<GameManagerScript>().Level);
+				}
 				Destroy(this.gameObject);
 
 			}

@@ -89,7 +89,7 @@ public class PlayerScript : MonoBehaviour
 		//Protection popup
 		ProtectionsText.GetComponent<RectTransform>().transform.parent = MainCanvas.GetComponent<RectTransform>();
 		ProtectionsText.GetComponent<RectTransform>().anchoredPosition = WorldSpaceToMainCanvasPosition(ProtectionsNumberPosition.transform.position);
-		MissilesNumberText.GetComponent<RectTransform>().rotation = Quaternion.EulerAngles(0, 0, 0);
+		ProtectionsText.GetComponent<RectTransform>().rotation = Quaternion.EulerAngles(0, 0, 0);
 
 		PlayerHealth.GetComponent<RectTransform>().parent = MainCanvas.GetComponent<RectTransform>();
 		PlayerHealth.GetComponent<RectTransform>().anchoredPosition = WorldSpaceToMainCanvasPosition(ProtectionsNumberPosition.transform.position);

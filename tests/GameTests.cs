@@ -390,6 +390,10 @@ public class GameTests {
     [Fact]
     public void PauseFreezesTheGame() {
         GameManagerScript manager = Level1(3);
+        Key(KeyCode.Escape);
+        Frames(10);
+        Assert.Empty(manager.Missiles);
+        Key(KeyCode.Return);
         GameObject missile = WaitForEnemyMissile(manager);
         Key(KeyCode.Escape);
         Assert.Equal(0, Time.timeScale);
