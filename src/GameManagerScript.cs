@@ -587,9 +587,9 @@ public class GameManagerScript : MonoBehaviour {
 				return false;
 			}
 			enemySubMarine = Instantiate (this.EnemySubMarinePrefab, position, Quaternion.identity);
-			// 57.29578 converts the Atan2 radians to degrees, so the enemy faces the player's
+			// Mathf.Rad2Deg converts the Atan2 radians to degrees, so the enemy faces the player's
 			// position at spawn time.
-			enemySubMarine.transform.rotation = Quaternion.Euler (0, 0, 57.29578f * Mathf.Atan2 (Player.transform.position.y - enemySubMarine.transform.position.y, Player.transform.position.x - enemySubMarine.transform.position.x));
+			enemySubMarine.transform.rotation = Quaternion.Euler (0, 0, Mathf.Rad2Deg * Mathf.Atan2 (Player.transform.position.y - enemySubMarine.transform.position.y, Player.transform.position.x - enemySubMarine.transform.position.x));
 			EnemySubMarines.Add (enemySubMarine);
 			return true;
 		case 1:
@@ -607,7 +607,7 @@ public class GameManagerScript : MonoBehaviour {
 				return false;
 			}
 			enemySubMarine = Instantiate (this.EnemySubMarinePrefab, position, Quaternion.identity);
-			enemySubMarine.transform.rotation = Quaternion.Euler (0, 0, 57.29578f * Mathf.Atan2 (Player.transform.position.y - enemySubMarine.transform.position.y, Player.transform.position.x - enemySubMarine.transform.position.x));
+			enemySubMarine.transform.rotation = Quaternion.Euler (0, 0, Mathf.Rad2Deg * Mathf.Atan2 (Player.transform.position.y - enemySubMarine.transform.position.y, Player.transform.position.x - enemySubMarine.transform.position.x));
 			EnemySubMarines.Add (enemySubMarine);
 			return true;
 		case 2:
@@ -625,7 +625,7 @@ public class GameManagerScript : MonoBehaviour {
 				return false;
 			}
 			enemySubMarine = Instantiate (this.EnemySubMarinePrefab, position, Quaternion.identity);
-			enemySubMarine.transform.rotation = Quaternion.Euler (0, 0, 57.29578f * Mathf.Atan2 (Player.transform.position.y - enemySubMarine.transform.position.y, Player.transform.position.x - enemySubMarine.transform.position.x));
+			enemySubMarine.transform.rotation = Quaternion.Euler (0, 0, Mathf.Rad2Deg * Mathf.Atan2 (Player.transform.position.y - enemySubMarine.transform.position.y, Player.transform.position.x - enemySubMarine.transform.position.x));
 			EnemySubMarines.Add (enemySubMarine);
 			return true;
 		case 3:
@@ -645,7 +645,7 @@ public class GameManagerScript : MonoBehaviour {
 				return false;
 			}
 			enemySubMarine = Instantiate (this.EnemySubMarinePrefab, position, Quaternion.identity);
-			enemySubMarine.transform.rotation = Quaternion.Euler (0, 0, 57.29578f * Mathf.Atan2 (Player.transform.position.y - enemySubMarine.transform.position.y, Player.transform.position.x - enemySubMarine.transform.position.x));
+			enemySubMarine.transform.rotation = Quaternion.Euler (0, 0, Mathf.Rad2Deg * Mathf.Atan2 (Player.transform.position.y - enemySubMarine.transform.position.y, Player.transform.position.x - enemySubMarine.transform.position.x));
 			EnemySubMarines.Add (enemySubMarine);
 			return true;
 	}

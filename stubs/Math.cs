@@ -73,7 +73,7 @@ namespace UnityEngine {
     public static class Mathf {
         public const float Infinity = float.PositiveInfinity;
         public const float Deg2Rad = MathF.PI / 180f;
-        public const float Rad2Deg = 180f / MathF.PI;
+        public const float Rad2Deg = 57.29578f;
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
     }
 
