@@ -45,11 +45,11 @@ public class EnemySubMarineScript : MonoBehaviour {
     /// gives (200, 0).
     /// </summary>
     public Vector2 WorldSpaceToMainCanvasPosition(Vector3 position) {
-        Vector2 tempPosition = Camera.main.WorldToViewportPoint(position);
+        Vector2 viewportPosition = Camera.main.WorldToViewportPoint(position);
         return new Vector2(
-                tempPosition.x * MainCanvas.GetComponent<RectTransform>().sizeDelta.x -
+                viewportPosition.x * MainCanvas.GetComponent<RectTransform>().sizeDelta.x -
                 MainCanvas.GetComponent<RectTransform>().sizeDelta.x * 0.5f,
-                tempPosition.y * MainCanvas.GetComponent<RectTransform>().sizeDelta.y -
+                viewportPosition.y * MainCanvas.GetComponent<RectTransform>().sizeDelta.y -
                 MainCanvas.GetComponent<RectTransform>().sizeDelta.y * 0.5f
             )
         ;

@@ -537,24 +537,24 @@ public class GameManagerScript : MonoBehaviour {
 		// kills as a full win.
 		this.EnemySubMarinesInstantiation (7, 8, 7, 8);
 	}
-	public void EnemySubMarinesInstantiation(int s0, int s1, int s2, int s3)
+	public void EnemySubMarinesInstantiation(int leftCount, int bottomCount, int rightCount, int topCount)
 	{
-		for (int i = 0; i < s0; i++) {
+		for (int i = 0; i < leftCount; i++) {
 
 			this.InstantiateEnemy(0);
 
 		}
-		for (int i = 0; i < s1; i++) {
+		for (int i = 0; i < bottomCount; i++) {
 
 			InstantiateEnemy (1);
 
 		}
-		for (int i = 0; i < s2; i++) {
+		for (int i = 0; i < rightCount; i++) {
 
 			InstantiateEnemy (2);
 
 		}
-		for (int i = 0; i < s3; i++) {
+		for (int i = 0; i < topCount; i++) {
 
 			InstantiateEnemy (3);
 
@@ -569,16 +569,16 @@ public class GameManagerScript : MonoBehaviour {
 	{
 		GameObject enemySubMarine;
 		Vector3 position = new Vector3 (0, 0, 0);
-		bool pos = false;
+		bool isPositionFree = false;
 		int count = 0;
 		switch (side) {
 		case 0:
-			while (!pos && count < 500) {
-				pos = true;
+			while (!isPositionFree && count < 500) {
+				isPositionFree = true;
 				position = new Vector3 (-CameraWidth, UnityEngine.Random.Range (-Camera.main.orthographicSize , Camera.main.orthographicSize ), 0);
 				for (int i = 0; i < this.EnemySubMarines.Count; i++) {
 					if (Vector3.Distance (EnemySubMarines [i].transform.position, position) < 0.7f) {
-						pos = false;
+						isPositionFree = false;
 					}
 				}
 				count++;
@@ -593,12 +593,12 @@ public class GameManagerScript : MonoBehaviour {
 			EnemySubMarines.Add (enemySubMarine);
 			return true;
 		case 1:
-			while (!pos  && count < 500) {
-				pos = true;
+			while (!isPositionFree  && count < 500) {
+				isPositionFree = true;
 				position = new Vector3 (UnityEngine.Random.Range (-CameraWidth , CameraWidth ), -Camera.main.orthographicSize , 0);
 				for (int i = 0; i < EnemySubMarines.Count; i++) {
 					if (Vector3.Distance (EnemySubMarines [i].transform.position, position) < 0.7f) {
-						pos = false;
+						isPositionFree = false;
 					}
 				}
 				count++;
@@ -611,12 +611,12 @@ public class GameManagerScript : MonoBehaviour {
 			EnemySubMarines.Add (enemySubMarine);
 			return true;
 		case 2:
-			while (!pos && count < 500) {
-				pos = true;
+			while (!isPositionFree && count < 500) {
+				isPositionFree = true;
 				position = new Vector3 (CameraWidth, UnityEngine.Random.Range (- Camera.main.orthographicSize, Camera.main.orthographicSize ), 0);
 				for (int i = 0; i < this.EnemySubMarines.Count; i++) {
 					if (Vector3.Distance (EnemySubMarines [i].transform.position, position) < 0.7f) {
-						pos = false;
+						isPositionFree = false;
 					}
 				}
 				count++;
@@ -629,12 +629,12 @@ public class GameManagerScript : MonoBehaviour {
 			EnemySubMarines.Add (enemySubMarine);
 			return true;
 		case 3:
-			while (!pos && count < 500) {
-				pos = true;
+			while (!isPositionFree && count < 500) {
+				isPositionFree = true;
 				position = new Vector3 (UnityEngine.Random.Range (-CameraWidth , CameraWidth ), Camera.main.orthographicSize, 0);
 				for (int i = 0; i < this.EnemySubMarines.Count; i++) {
 					if (Vector3.Distance (EnemySubMarines [i].transform.position, position) < 0.7f) {
-						pos = false;
+						isPositionFree = false;
 
 					}
 				}

@@ -62,26 +62,26 @@ public class MissileScript : MonoBehaviour
 	/// Each branch hands the outcome to the game manager, which decides on destruction; only
 	/// particles are destroyed here.
 	/// </summary>
-	void OnCollisionEnter2D(Collision2D collider2D)
+	void OnCollisionEnter2D(Collision2D collision)
 	{
-		if (collider2D.gameObject.tag == "Projectile")
+		if (collision.gameObject.tag == "Projectile")
 		{
 
-			GameManager.GetComponent<GameManagerScript>().CollisionBetweenMissilesHappend(this.gameObject , collider2D.gameObject);
+			GameManager.GetComponent<GameManagerScript>().CollisionBetweenMissilesHappend(this.gameObject , collision.gameObject);
 		}
-		else if (collider2D.gameObject.tag == "Player")
+		else if (collision.gameObject.tag == "Player")
 		{
 
 			GameManager.GetComponent<GameManagerScript>().CollisionBetweenMissileAndPlayerHappend(this.gameObject);
 
 		}
-		else if (collider2D.gameObject.tag == "EnemySubMarine")
+		else if (collision.gameObject.tag == "EnemySubMarine")
 		{
-			GameManager.GetComponent<GameManagerScript>().CollisionBetweenMissileAndEnemySubMarineHappend(this.gameObject, collider2D.gameObject);
+			GameManager.GetComponent<GameManagerScript>().CollisionBetweenMissileAndEnemySubMarineHappend(this.gameObject, collision.gameObject);
 		}
-        else if(collider2D.gameObject.tag == "Particle")
+        else if(collision.gameObject.tag == "Particle")
         {
-        	Destroy(collider2D.gameObject);
+        	Destroy(collision.gameObject);
         }
 
 

@@ -118,7 +118,7 @@ public class PlayerScript : MonoBehaviour
 			{
 				//Temp Values
 				Touch t = Input.GetTouch(index);
-				float tempPos = Camera.main.ScreenToWorldPoint(t.position).x;
+				float touchWorldX = Camera.main.ScreenToWorldPoint(t.position).x;
 
 				//Firing Messile Right
 				if(t.phase == TouchPhase.Began && t.position.x>RightScreenStratAt && IsMissilReady)
@@ -176,7 +176,7 @@ public class PlayerScript : MonoBehaviour
 
 
 
-				if (Input.GetKeyDown(KeyCode.LeftArrow) ||( tempPos < LeftRightControler.transform.position.x))
+				if (Input.GetKeyDown(KeyCode.LeftArrow) ||( touchWorldX < LeftRightControler.transform.position.x))
 				{
 					if (Direction != 1)
 					{
@@ -185,7 +185,7 @@ public class PlayerScript : MonoBehaviour
 					}
 
 				}
-				if (Input.GetKeyDown(KeyCode.RightArrow) || (tempPos > LeftRightControler.transform.position.x && t.position.x<RightScreenStratAt))
+				if (Input.GetKeyDown(KeyCode.RightArrow) || (touchWorldX > LeftRightControler.transform.position.x && t.position.x<RightScreenStratAt))
 				{
 					if (Direction != -1)
 					{
@@ -195,7 +195,7 @@ public class PlayerScript : MonoBehaviour
 
 				}
 				//******************Moving Left*********************
-				if (Input.GetKeyDown(KeyCode.LeftArrow) ||( tempPos < LeftRightControler.transform.position.x))
+				if (Input.GetKeyDown(KeyCode.LeftArrow) ||( touchWorldX < LeftRightControler.transform.position.x))
 				{
 					if (Direction != 1)
 					{
@@ -221,7 +221,7 @@ public class PlayerScript : MonoBehaviour
 				}
 				//******************Moving Right*********************
 
-				if (Input.GetKey(KeyCode.RightArrow) || (tempPos > LeftRightControler.transform.position.x && t.position.x<RightScreenStratAt)   )
+				if (Input.GetKey(KeyCode.RightArrow) || (touchWorldX > LeftRightControler.transform.position.x && t.position.x<RightScreenStratAt)   )
 				{
 					if (Direction != -1)
 					{
@@ -244,7 +244,7 @@ public class PlayerScript : MonoBehaviour
 
 
 				//******************Stopping mouvemnet*********************
-				if (Input.GetKey(KeyCode.RightArrow) || (tempPos > LeftRightControler.transform.position.x && t.position.x < RightScreenStratAt) )
+				if (Input.GetKey(KeyCode.RightArrow) || (touchWorldX > LeftRightControler.transform.position.x && t.position.x < RightScreenStratAt) )
 				{
 					if (Direction == -1)
 					{
@@ -253,7 +253,7 @@ public class PlayerScript : MonoBehaviour
 
 					}
 				}
-				if (Input.GetKey(KeyCode.LeftArrow) || tempPos<LeftRightControler.transform.position.x)
+				if (Input.GetKey(KeyCode.LeftArrow) || touchWorldX<LeftRightControler.transform.position.x)
 				{
 					if (Direction == 1)
 					{
@@ -302,8 +302,8 @@ public class PlayerScript : MonoBehaviour
 	//*******************************ScreenPosition***************************
 	public Vector2 WorldSpaceToMainCanvasPosition(Vector3 position)
 	{
-		Vector2 temp = Camera.main.WorldToViewportPoint(position);
-		return new Vector2((temp.x * MainCanvas.GetComponent<RectTransform>().sizeDelta.x) - (MainCanvas.GetComponent<RectTransform>().sizeDelta.x * 0.5f), (temp.y * MainCanvas.GetComponent<RectTransform>().sizeDelta.y) - (MainCanvas.GetComponent<RectTransform>().sizeDelta.y * 0.5f));
+		Vector2 viewportPosition = Camera.main.WorldToViewportPoint(position);
+		return new Vector2((viewportPosition.x * MainCanvas.GetComponent<RectTransform>().sizeDelta.x) - (MainCanvas.GetComponent<RectTransform>().sizeDelta.x * 0.5f), (viewportPosition.y * MainCanvas.GetComponent<RectTransform>().sizeDelta.y) - (MainCanvas.GetComponent<RectTransform>().sizeDelta.y * 0.5f));
 	}
 
 
