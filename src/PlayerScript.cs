@@ -63,7 +63,7 @@ public class PlayerScript : MonoBehaviour
 	{
 		IsCibleLocked = false;
 		// Half of the visible width in world units, as in the menu scene.
-		CameraWidth = Camera.main.orthographicSize * Camera.main.aspect; ;
+		CameraWidth = Camera.main.orthographicSize * Camera.main.aspect;
 		// Touches right of the screen middle fire; left of it steer.
 		LeftScreenEndAt = Screen.width/2f  ;
 		RightScreenStratAt = Screen.width/2f;
